@@ -1,6 +1,5 @@
 using Garvanex.Controls.Controls;
 using Garvanex.Controls.Layouts;
-using Garvanex.Controls.Lists;
 using Garvanex.Controls.Helpers;
 using Garvanex.Controls.Helpers.StyleControllers;
 using Garvanex.Controls.UserControls;
@@ -191,7 +190,7 @@ namespace Garvanex.Wizards.ServerSetupWizard
             // 
             resources.ApplyResources(this._table, "_table");
             this._table.BackColor = System.Drawing.Color.Transparent;
-            this._table.Controls.Add(this._language, 1, 13);
+            this._table.Controls.Add(this._language, 2, 13);
             this._table.Controls.Add(this.garvanexLabel1, 0, 13);
             this._table.Controls.Add(this._connection, 2, 5);
             this._table.Controls.Add(this._connectionlabel, 1, 5);

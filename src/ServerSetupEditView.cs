@@ -12,6 +12,9 @@ using Garvanex.Wizards.Properties;
 
 namespace Garvanex.Wizards.ServerSetupWizard
 {
+    // Garvanex.Resources would hide the class from the usings above.
+    using Resources = Garvanex.Wizards.Properties.Resources;
+
     public partial class ServerSetupEditView : ServerSetupWizardStepView
     {
         private readonly RepositoryItemLookUpEditManager _connectionManager;

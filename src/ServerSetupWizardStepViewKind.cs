@@ -1,0 +1,10 @@
+namespace Garvanex.Wizards.ServerSetupWizard
+{
+    public enum ServerSetupWizardStepViewKind
+    {
+        ServerSetup,
+        ServerSetupCompleting,
+        ServerSetupCompleted,
+        ServerSetupFailed
+    }
+}
