@@ -78,13 +78,14 @@ namespace Garvanex.Wizards.ServerSetupWizard
 				x => Wizards.Properties.Resources.ServerSetupWizardViewModel_ValidationRule_Adapter_Empty);
 
 			// An internet address is required only for a fresh server whose product type has a
-			// connection and whose connection type is Internet.
+			// connection and whose connection type is LanInternet, the one type whose internet
+			// address row is shown and whose typed address is saved.
 			AddValidationRule(
 				() => InternetIp, ()=>this,
 				x => x.StepKind != ServerSetupWizardStepViewKind.ServerSetup ||
 				     IsConfigured ||
 				     !HasConnection ||
-				     ConnectionType != ConnectionType.Internet ||
+				     ConnectionType != ConnectionType.LanInternet ||
 				     x.InternetIp != null && ValidationHelpers.IsValidHostName(x.InternetIp),
 				x => Wizards.Properties.Resources.ServerSetupWizardViewModel_ValidationRule_InternetIp_IsInvalid);
 

@@ -10,8 +10,9 @@ namespace DevExpress.XtraEditors
 {
     public abstract class BaseEdit : UserControl
     {
-        private readonly ErrorProvider _error = new ErrorProvider { BlinkStyle = ErrorBlinkStyle.NeverBlink };
+        private readonly ToolTip _errorTip = new ToolTip();
         private object _editValue;
+        private string _errorText = "";
 
         public event EventHandler EditValueChanged;
 
@@ -28,10 +29,22 @@ namespace DevExpress.XtraEditors
             }
         }
 
+        /// <summary>A validation message: the editor gets a red frame, and the message shows beside it and as its tooltip.</summary>
         public string ErrorText
         {
-            get => _error.GetError(this);
-            set => _error.SetError(this, value);
+            get => _errorText;
+            set
+            {
+                _errorText = value ?? "";
+                Padding = new Padding(_errorText.Length > 0 ? 2 : 0);
+                BackColor = _errorText.Length > 0 ? Color.Red : SystemColors.Control;
+                _errorTip.SetToolTip(this, _errorText);
+                foreach (Control child in Controls)
+                    _errorTip.SetToolTip(child, _errorText);
+                if (_errorText.Length > 0 && Visible && IsHandleCreated)
+                    _errorTip.Show(_errorText, this, Width + 4, 0, 5000);
+                Invalidate();
+            }
         }
 
         protected virtual void OnEditValueChanged()
@@ -89,20 +102,22 @@ namespace DevExpress.XtraEditors
 
     public class LookUpEdit : BaseEdit
     {
-        private readonly ListBox _list = new ListBox { IntegralHeight = false, BorderStyle = BorderStyle.None };
-        private readonly ToolStripDropDown _popup = new ToolStripDropDown { Padding = Padding.Empty };
-        private readonly ToolStripControlHost _host;
+        private readonly ListBox _list = new ListBox { IntegralHeight = false, Dock = DockStyle.Fill };
+        private readonly Form _popup = new Form
+        {
+            FormBorderStyle = FormBorderStyle.None, ShowInTaskbar = false, StartPosition = FormStartPosition.Manual, TopMost = true
+        };
 
         public LookUpEdit()
         {
             SetStyle(ControlStyles.ResizeRedraw, true);
-            _host = new ToolStripControlHost(_list) { AutoSize = false, Margin = Padding.Empty, Padding = Padding.Empty };
-            _popup.Items.Add(_host);
+            _popup.Controls.Add(_list);
+            _popup.Deactivate += (sender, e) => _popup.Hide();
             _list.Click += (sender, e) =>
             {
                 if (_list.SelectedIndex >= 0)
                     EditValue = Properties.GetKeyValue(Properties.Rows[_list.SelectedIndex]);
-                _popup.Close();
+                _popup.Hide();
             };
             Properties.Changed += (sender, e) => Invalidate();
         }
@@ -122,12 +137,14 @@ namespace DevExpress.XtraEditors
         public void ShowPopup()
         {
             var rows = Properties.Rows;
+            _list.Font = Font;
             _list.Items.Clear();
             _list.Items.AddRange(rows.Select(Properties.GetListText).ToArray<object>());
             _list.SelectedIndex = rows.IndexOf(Properties.GetDataSourceRowByKeyValue(EditValue));
             var visibleRows = Math.Max(1, Math.Min(Properties.DropDownRows, rows.Count));
-            _host.Size = _list.Size = new Size(Math.Max(Width, Properties.PopupWidth), visibleRows * _list.ItemHeight + 4);
-            _popup.Show(this, new Point(0, Height));
+            _popup.Bounds = new Rectangle(PointToScreen(new Point(0, Height)),
+                new Size(Math.Max(Width, Properties.PopupWidth), visibleRows * _list.ItemHeight + 4));
+            _popup.Show(FindForm());
         }
 
         protected override void OnClick(EventArgs e)
@@ -142,7 +159,7 @@ namespace DevExpress.XtraEditors
         {
             var button = new Rectangle(Width - 18, 1, 17, Height - 2);
             e.Graphics.Clear(Enabled ? SystemColors.Window : SystemColors.Control);
-            ControlPaint.DrawBorder(e.Graphics, ClientRectangle, SystemColors.ControlDark, ButtonBorderStyle.Solid);
+            ControlPaint.DrawBorder(e.Graphics, ClientRectangle, ErrorText.Length > 0 ? Color.Red : SystemColors.ControlDark, ButtonBorderStyle.Solid);
             TextRenderer.DrawText(e.Graphics, Text, Font, new Rectangle(3, 0, button.Left - 3, Height), ForeColor,
                 TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
             ControlPaint.DrawComboButton(e.Graphics, button, Enabled ? ButtonState.Normal : ButtonState.Inactive);
