@@ -87,12 +87,7 @@ namespace DevExpress.XtraEditors
             Controls.Add(_box);
             EditValue = false;
             _box.CheckedChanged += (sender, e) => EditValue = _box.Checked;
-            Properties.Changed += (sender, e) =>
-            {
-                _box.Text = Properties.Caption;
-                if (Properties.AutoWidth)
-                    Width = _box.PreferredSize.Width;
-            };
+            Properties.Changed += (sender, e) => _box.Text = Properties.Caption;
         }
 
         public RepositoryItemCheckEdit Properties { get; } = new RepositoryItemCheckEdit();
