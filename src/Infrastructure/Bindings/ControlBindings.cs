@@ -34,20 +34,22 @@ namespace Garvanex.Infrastructure.Bindings
             var sourceProperty = GetProperty(source);
             var changed = typeof(TControl).GetEvent(targetProperty.Name + "Changed");
             var busy = false;
-            EventHandler pull = (sender, e) =>
+            Action<Action> once = update =>
             {
                 if (busy)
                     return;
                 busy = true;
                 try
                 {
-                    sourceProperty.SetValue(model, ConvertTo(targetProperty.GetValue(control), sourceProperty.PropertyType));
+                    update();
                 }
                 finally
                 {
                     busy = false;
                 }
             };
+            EventHandler pull = (sender, e) =>
+                once(() => sourceProperty.SetValue(model, ConvertTo(targetProperty.GetValue(control), sourceProperty.PropertyType)));
 
             changed.AddEventHandler(control, pull);
             BoundProperties.Remove(control);
@@ -58,20 +60,8 @@ namespace Garvanex.Infrastructure.Bindings
                 BoundProperties.Remove(control);
             });
 
-            return Add(model, sourceProperty.Name, () =>
-            {
-                if (busy)
-                    return;
-                busy = true;
-                try
-                {
-                    targetProperty.SetValue(control, ConvertTo(sourceProperty.GetValue(model), targetProperty.PropertyType));
-                }
-                finally
-                {
-                    busy = false;
-                }
-            });
+            return Add(model, sourceProperty.Name,
+                () => once(() => targetProperty.SetValue(control, ConvertTo(sourceProperty.GetValue(model), targetProperty.PropertyType))));
         }
 
         /// <summary>The converted model value goes to the control now and on each change of it.</summary>
