@@ -525,8 +525,8 @@ namespace Garvanex.Wizards.ServerSetupWizard
 				String inetAddress;
 
 				// For Internet the adapter address becomes the internet address and no server
-				// subnet is stored; otherwise the adapter subnet is stored together with the typed
-				// InternetIp.
+				// subnet is stored; otherwise the adapter subnet is stored, for LanInternet together
+				// with the typed and validated InternetIp.
 				if (ConnectionType == ConnectionType.Internet)
 				{
 					serverAddress = null;
@@ -535,7 +535,7 @@ namespace Garvanex.Wizards.ServerSetupWizard
 				else
 				{
 					serverAddress = adapter.IpAddressWithMask;
-					inetAddress = InternetIp;
+					inetAddress = ConnectionType == ConnectionType.LanInternet ? InternetIp : null;
 				}
 
 				// The port arguments repeat _port and 8080 in pairs.

@@ -29,6 +29,9 @@ namespace Garvanex.Wizards.Tests
                 Assert.Equal("Step 1: Server settings", Find<GarvanexViewHeaderControl>(form, "_header").Text);
                 var shown = "_name _connection _networkAdapter _internetIp _port _language _reset".Split(' ').Where(x => Find<BaseEdit>(form, x).Visible);
                 Assert.Equal(fields, string.Join(" ", shown));
+                var language = Find<Control>(form, "_language");
+                var label = Find<Control>(form, "garvanexLabel1");
+                Assert.True(language.Left >= label.Right && language.Top < label.Bottom && label.Top < language.Bottom);
             }
         }
 
@@ -45,6 +48,18 @@ namespace Garvanex.Wizards.Tests
             var connection = state.Database.Connections.Single();
             Assert.Equal(("Main network", model.Adapter.IpAddressWithMask, "203.0.113.5", 60554, 8080),
                 (connection.Name, connection.ServerAddress, connection.InternetAddress, connection.ServerPort, connection.ServerWebPort));
+        }
+
+        [Fact]
+        public void NewLanServer_DropsAnInternetAddressTypedForLanInternet()
+        {
+            var model = new ServerSetupWizardViewModel { ConnectionType = ConnectionType.LanInternet, InternetIp = "not valid!" };
+            model.ConnectionType = ConnectionType.Lan;
+
+            Setup(model);
+
+            var connection = State.Database.Connections.Single();
+            Assert.Equal((model.Adapter.IpAddressWithMask, null), (connection.ServerAddress, connection.InternetAddress));
         }
 
         [Fact]
