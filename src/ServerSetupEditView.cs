@@ -19,7 +19,7 @@ namespace Garvanex.Wizards.ServerSetupWizard
     {
         private readonly RepositoryItemLookUpEditManager _connectionManager;
         private readonly DxPropertyErrorManager _errorManager;
-        private readonly RepositoryItemLookUpEditManager _manager;
+        private readonly RepositoryItemLookUpEditManager _networkAdapterManager;
         private readonly RepositoryItemLookUpEditManager _languageManager;
 
         /// <summary>
@@ -58,7 +58,7 @@ namespace Garvanex.Wizards.ServerSetupWizard
             LookupHelpers.FormatForLookupEntry(_connection.Properties);
             LookupHelpers.FormatForLookupEntry(_language.Properties);
 
-            _manager = new RepositoryItemLookUpEditManager(_networkAdapter.Properties);
+            _networkAdapterManager = new RepositoryItemLookUpEditManager(_networkAdapter.Properties);
             _connectionManager = new RepositoryItemLookUpEditManager(_connection.Properties);
             _languageManager = new RepositoryItemLookUpEditManager(_language.Properties);
 
@@ -110,8 +110,8 @@ namespace Garvanex.Wizards.ServerSetupWizard
             ControlBindings.AddBinding(_connection, x => x.EditValue, ServerSetupWizardViewModel, x => x.ConnectionType);
 
             // Network Adapter Dropdown
-            _manager.HandleEmpty(null, "Select a network");
-            _manager.BindLookupEditSource(ServerSetupWizardViewModel.Adapters);
+            _networkAdapterManager.HandleEmpty(null, "Select a network");
+            _networkAdapterManager.BindLookupEditSource(ServerSetupWizardViewModel.Adapters);
             ControlBindings.AddBinding(_networkAdapter, x => x.EditValue, ServerSetupWizardViewModel, x => x.Adapter);
             ServerSetupWizardViewModel.Adapters.ListChanged += Adapters_ListChanged;
 
@@ -213,7 +213,7 @@ namespace Garvanex.Wizards.ServerSetupWizard
 
         protected override void UnbindViewModel()
         {
-            _manager.Unsubscribe();
+            _networkAdapterManager.Unsubscribe();
             _connectionManager.Unsubscribe();
             // Pairs with the subscription in BindViewModel. Without it, each rebind adds a second
             // handler.
