@@ -20,9 +20,9 @@ namespace Garvanex.Wizards.ServerSetupWizard
         private Garvanex.Controls.Controls.GarvanexXtraScrollableControl _scrollable;
         private Garvanex.Controls.Layouts.GarvanexTableLayoutPanel _table;
         private GarvanexLookupEdit _language;
-        private GarvanexLabel garvanexLabel1;
+        private GarvanexLabel _languageLabel;
         private GarvanexLookupEdit _connection;
-        private GarvanexLabel _connectionlabel;
+        private GarvanexLabel _connectionLabel;
         private GarvanexLabel _networkAdapterDescription;
         private GarvanexLabel _networkAdapterLabel;
         private Garvanex.Controls.Controls.GarvanexTextEdit _internetIp;
@@ -39,7 +39,7 @@ namespace Garvanex.Wizards.ServerSetupWizard
         private GarvanexLabel _connectionDescriptionLabel;
         private GarvanexLabel _resetDescription;
         private GarvanexCheckEdit _reset;
-        private GarvanexLabel garvanexLabel2;
+        private GarvanexLabel _languageDescription;
 
         /// <summary> 
         /// Clean up any resources being used.
@@ -74,9 +74,9 @@ namespace Garvanex.Wizards.ServerSetupWizard
             this._scrollable = new Garvanex.Controls.Controls.GarvanexXtraScrollableControl();
             this._table = new Garvanex.Controls.Layouts.GarvanexTableLayoutPanel();
             this._language = new Garvanex.Controls.Controls.GarvanexLookupEdit();
-            this.garvanexLabel1 = new Garvanex.Controls.Controls.GarvanexLabel();
+            this._languageLabel = new Garvanex.Controls.Controls.GarvanexLabel();
             this._connection = new Garvanex.Controls.Controls.GarvanexLookupEdit();
-            this._connectionlabel = new Garvanex.Controls.Controls.GarvanexLabel();
+            this._connectionLabel = new Garvanex.Controls.Controls.GarvanexLabel();
             this._networkAdapterDescription = new Garvanex.Controls.Controls.GarvanexLabel();
             this._networkAdapterLabel = new Garvanex.Controls.Controls.GarvanexLabel();
             this._internetIp = new Garvanex.Controls.Controls.GarvanexTextEdit();
@@ -93,7 +93,7 @@ namespace Garvanex.Wizards.ServerSetupWizard
             this._connectionDescriptionLabel = new Garvanex.Controls.Controls.GarvanexLabel();
             this._resetDescription = new Garvanex.Controls.Controls.GarvanexLabel();
             this._reset = new Garvanex.Controls.Controls.GarvanexCheckEdit();
-            this.garvanexLabel2 = new Garvanex.Controls.Controls.GarvanexLabel();
+            this._languageDescription = new Garvanex.Controls.Controls.GarvanexLabel();
             this._footer.Panel.SuspendLayout();
             this._footer.SuspendLayout();
             this._bottomTableLayout.SuspendLayout();
@@ -191,9 +191,9 @@ namespace Garvanex.Wizards.ServerSetupWizard
             resources.ApplyResources(this._table, "_table");
             this._table.BackColor = System.Drawing.Color.Transparent;
             this._table.Controls.Add(this._language, 2, 13);
-            this._table.Controls.Add(this.garvanexLabel1, 0, 13);
+            this._table.Controls.Add(this._languageLabel, 0, 13);
             this._table.Controls.Add(this._connection, 2, 5);
-            this._table.Controls.Add(this._connectionlabel, 1, 5);
+            this._table.Controls.Add(this._connectionLabel, 1, 5);
             this._table.Controls.Add(this._networkAdapterDescription, 2, 10);
             this._table.Controls.Add(this._networkAdapterLabel, 0, 9);
             this._table.Controls.Add(this._internetIp, 2, 11);
@@ -210,7 +210,7 @@ namespace Garvanex.Wizards.ServerSetupWizard
             this._table.Controls.Add(this._connectionDescriptionLabel, 2, 6);
             this._table.Controls.Add(this._resetDescription, 2, 16);
             this._table.Controls.Add(this._reset, 2, 15);
-            this._table.Controls.Add(this.garvanexLabel2, 2, 14);
+            this._table.Controls.Add(this._languageDescription, 2, 14);
             this._table.LineColor = System.Drawing.Color.Empty;
             this._table.LineWidth = 0F;
             this._table.Name = "_table";
@@ -229,13 +229,13 @@ namespace Garvanex.Wizards.ServerSetupWizard
             this._language.Properties.ShowHeader = false;
             this._language.Properties.ShowLines = false;
             // 
-            // garvanexLabel1
+            // _languageLabel
             // 
-            this._table.SetColumnSpan(this.garvanexLabel1, 2);
-            this.garvanexLabel1.GarvanexControlProperties.ControlStyle = ControlStyleKind.PanelContent;
-            this.garvanexLabel1.GarvanexControlProperties.UiStyleConrtollerStyle = Style.HelpText;
-            resources.ApplyResources(this.garvanexLabel1, "garvanexLabel1");
-            this.garvanexLabel1.Name = "garvanexLabel1";
+            this._table.SetColumnSpan(this._languageLabel, 2);
+            this._languageLabel.GarvanexControlProperties.ControlStyle = ControlStyleKind.PanelContent;
+            this._languageLabel.GarvanexControlProperties.UiStyleConrtollerStyle = Style.HelpText;
+            resources.ApplyResources(this._languageLabel, "_languageLabel");
+            this._languageLabel.Name = "_languageLabel";
             // 
             // _connection
             // 
@@ -251,12 +251,12 @@ namespace Garvanex.Wizards.ServerSetupWizard
             this._connection.Properties.ShowHeader = false;
             this._connection.Properties.ShowLines = false;
             // 
-            // _connectionlabel
+            // _connectionLabel
             // 
-            this._connectionlabel.GarvanexControlProperties.ControlStyle = ControlStyleKind.PanelContent;
-            this._connectionlabel.GarvanexControlProperties.UiStyleConrtollerStyle = Style.HelpText;
-            resources.ApplyResources(this._connectionlabel, "_connectionlabel");
-            this._connectionlabel.Name = "_connectionlabel";
+            this._connectionLabel.GarvanexControlProperties.ControlStyle = ControlStyleKind.PanelContent;
+            this._connectionLabel.GarvanexControlProperties.UiStyleConrtollerStyle = Style.HelpText;
+            resources.ApplyResources(this._connectionLabel, "_connectionLabel");
+            this._connectionLabel.Name = "_connectionLabel";
             // 
             // _networkAdapterDescription
             // 
@@ -393,12 +393,12 @@ namespace Garvanex.Wizards.ServerSetupWizard
             this._reset.Properties.Caption = resources.GetString("_reset.Properties.Caption");
             this._reset.Properties.GlyphAlignment = ((DevExpress.Utils.HorzAlignment)(resources.GetObject("_reset.Properties.GlyphAlignment")));
             // 
-            // garvanexLabel2
+            // _languageDescription
             // 
-            resources.ApplyResources(this.garvanexLabel2, "garvanexLabel2");
-            this.garvanexLabel2.GarvanexControlProperties.ControlStyle = ControlStyleKind.ControlHeader;
-            this.garvanexLabel2.GarvanexControlProperties.UiStyleConrtollerStyle = Style.HelpList;
-            this.garvanexLabel2.Name = "garvanexLabel2";
+            resources.ApplyResources(this._languageDescription, "_languageDescription");
+            this._languageDescription.GarvanexControlProperties.ControlStyle = ControlStyleKind.ControlHeader;
+            this._languageDescription.GarvanexControlProperties.UiStyleConrtollerStyle = Style.HelpList;
+            this._languageDescription.Name = "_languageDescription";
             // 
             // $this
             // 

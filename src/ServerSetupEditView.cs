@@ -156,7 +156,7 @@ namespace Garvanex.Wizards.ServerSetupWizard
                 _nameDescription.Visible = model.HasName;
 
                 _connection.Visible = model.HasConnection && !model.IsConfigured;
-                _connectionlabel.Visible = model.HasConnection && !model.IsConfigured;
+                _connectionLabel.Visible = model.HasConnection && !model.IsConfigured;
                 _connectionDescriptionLabel.Visible = model.HasConnection && !model.IsConfigured;
 
                 _networkAdapter.Visible = model.HasConnection && !model.IsConfigured;

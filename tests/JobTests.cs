@@ -30,7 +30,7 @@ namespace Garvanex.Wizards.Tests
                 var shown = "_name _connection _networkAdapter _internetIp _port _language _reset".Split(' ').Where(x => Find<BaseEdit>(form, x).Visible);
                 Assert.Equal(fields, string.Join(" ", shown));
                 var language = Find<Control>(form, "_language");
-                var label = Find<Control>(form, "garvanexLabel1");
+                var label = Find<Control>(form, "_languageLabel");
                 Assert.True(language.Left >= label.Right && language.Top < label.Bottom && label.Top < language.Bottom);
             }
         }
