@@ -29,8 +29,7 @@ namespace Garvanex.Wizards.ServerSetupWizard
         /// </summary>
         private void _languageManager_NotInList(object sender, RepositoryItemLookUpEditManager.NotInListEventArgs e)
         {
-            var model = ServerSetupWizardViewModel;
-            e.DisplayText = CultureInfo.GetCultureInfo(model.Lcid).DisplayName;
+            e.DisplayText = CultureInfo.GetCultureInfo(ServerSetupWizardViewModel.Lcid).DisplayName;
         }
 
         public ServerSetupEditView()
@@ -79,7 +78,7 @@ namespace Garvanex.Wizards.ServerSetupWizard
             ControlBindings
                 .AddOneWayBinding(_header, x => x.Text, ServerSetupWizardViewModel, x => x.Step,
                     stepNumber => ServerSetupWizardStepViewHelper.GetStepCaption(
-                        (int)stepNumber, GetStepName()));
+                        stepNumber, GetStepName()));
 
             ControlBindings.AddCommandBinding(_ok, ServerSetupWizardViewModel.SetupCommand);
             ControlBindings.AddCommandBinding(_cancel, ServerSetupWizardViewModel.ExitCommand);
