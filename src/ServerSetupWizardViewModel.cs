@@ -290,7 +290,7 @@ namespace Garvanex.Wizards.ServerSetupWizard
 			if (HasName)
 			{
 				// Name is trimmed before GetHasChanges, so a name that differs only in surrounding
-				// spaces still counts as a change.
+				// spaces does not count as a change.
 				Name = Name.Trim();
 			}
 
